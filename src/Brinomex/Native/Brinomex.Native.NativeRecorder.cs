@@ -16,6 +16,12 @@ namespace Brinomex.Native
     [global::WinRT.ProjectedRuntimeClass(typeof(INativeRecorder))]
     public sealed unsafe partial class NativeRecorder : global::System.Runtime.InteropServices.ICustomQueryInterface, global::WinRT.IWinRTObject, global::System.Runtime.InteropServices.IDynamicInterfaceCastable, global::System.Runtime.InteropServices.Marshalling.IUnmanagedVirtualMethodTableProvider
     {
+        private readonly global::WinRT.IObjectReference _inner;
+        private static global::WinRT.IObjectReference? ___objRef_global__Brinomex_Native_NativeRecorder;
+        private static global::WinRT.IObjectReference? ___objRef_global__Brinomex_Native_INativeRecorderStatics;
+        private global::System.Collections.Concurrent.ConcurrentDictionary<global::System.RuntimeTypeHandle, global::WinRT.IObjectReference>? _queryInterfaceCache;
+        private global::System.Collections.Concurrent.ConcurrentDictionary<global::System.RuntimeTypeHandle, object>? _additionalTypeData;
+
         /// <summary>
         /// This is the pointer used for equality and hashing.
         /// </summary>

@@ -213,5 +213,271 @@ namespace Brinomex.Views
                 }
             }
         }
+        private enum RecordingModeType
+        {
+            FullScreen,
+            Window,
+            CustomSize,
+            CameraOnly,
+        }
+
+        private enum ScreenSourceType
+        {
+            FullScreen,
+            Window,
+            CustomSize,
+        }
+
+        /// <summary>
+        /// One display in the display list: the device, its name and size, and a thumbnail. The
+        /// thumbnail is a blank placeholder, since no screen is captured for it here.
+        /// </summary>
+        public sealed class DisplayListItem
+        {
+            public DisplayListItem(DeviceInfo deviceInfo)
+            {
+                DeviceInfo = deviceInfo;
+            }
+
+            public DeviceInfo DeviceInfo { get; }
+            public string Name => DeviceInfo.Name;
+            public string Details => $"{DeviceInfo.Width} × {DeviceInfo.Height}";
+            public Microsoft.UI.Xaml.Media.ImageSource Thumbnail { get; } = new Microsoft.UI.Xaml.Media.Imaging.WriteableBitmap(160, 90);
+        }
+
+        private readonly Window _hostWindow;
+        private readonly IDeviceService _deviceService;
+        private readonly ISettingsService _settingsService;
+        private readonly QuickRecordViewModel _viewModel;
+        private Button? _minimizeButton;
+        private Button? _closeButton;
+        private Button? _menuButton;
+        private Button? _startRecordingButton;
+        private Button? _displayChangeButton;
+        private ListView? _displayListView;
+        private Window? _activeWindowSelector;
+        private DeviceInfo? _selectedMicrophone;
+        private DeviceInfo? _selectedCamera;
+        private RecordingModeType _currentMode = RecordingModeType.FullScreen;
+        private ScreenSourceType _currentScreenSource = ScreenSourceType.FullScreen;
+        private bool _recordSystemAudio;
+        private bool _suppressCameraModeChange;
+        private int _isRecordingStartInProgress;
+
+        public QuickRecordView(Window hostWindow)
+        {
+            _hostWindow = hostWindow;
+            _deviceService = App.Current.Services.GetRequiredService<IDeviceService>();
+            _settingsService = App.Current.Services.GetRequiredService<ISettingsService>();
+            _viewModel = App.Current.Services.GetRequiredService<QuickRecordViewModel>();
+            _recordSystemAudio = _settingsService.RecordSystemAudio;
+            InitializeComponent();
+            SystemAudioToggle.IsOn = _recordSystemAudio;
+            Loaded += (_, _) =>
+            {
+                _deviceService.DevicesChanged += DeviceService_DevicesChanged;
+                _deviceService.StartMonitoring();
+            };
+            Unloaded += (_, _) =>
+            {
+                _deviceService.DevicesChanged -= DeviceService_DevicesChanged;
+                _deviceService.StopMonitoring();
+            };
+        }
+
+        public QuickRecordViewModel ViewModel => _viewModel;
+
+        private void InitializeImageReferences()
+        {
+            _minimizeButton = FindName("MinimizeButton") as Button;
+            _closeButton = FindName("CloseButton") as Button;
+            _menuButton = FindName("MenuButton") as Button;
+            _startRecordingButton = FindName("StartRecordingButton") as Button;
+            _displayListView = FindName("DisplayListView") as ListView;
+            _displayChangeButton = FindName("DisplayChangeButton") as Button;
+        }
+
+        private void ApplyRecordHotkeyFromSettings() => RecordHotkeyText.Text = _settingsService.RecordHotkey;
+
+        /// <summary>The custom title bar becomes the window's drag area once both exist.</summary>
+        private void ApplyTitleBarDragTargetIfReady()
+        {
+            if (TitleBarArea.IsLoaded)
+            {
+                _hostWindow.ExtendsContentIntoTitleBar = true;
+                _hostWindow.SetTitleBar(TitleBarArea);
+            }
+        }
+
+        private void UpdateRecordButtonText()
+        {
+            if (_startRecordingButton != null)
+            {
+                _startRecordingButton.Content = _currentMode == RecordingModeType.CameraOnly ? "Start Camera Recording" : "Start Recording";
+            }
+        }
+
+        private async Task LoadDevicesInBackgroundAsync()
+        {
+            try
+            {
+                if (await _deviceService.LoadCachedDevicesAsync())
+                {
+                    await ShowDevicesAsync();
+                }
+                await _deviceService.RefreshDevicesAsync();
+                await ShowDevicesAsync();
+                Log.Debug("[QuickRecordView] Devices loaded: {Displays} displays", _viewModel.Displays.Count);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "[QuickRecordView] Loading devices failed: {Message}", ex.Message);
+            }
+            finally
+            {
+                _suppressCameraModeChange = false;
+            }
+        }
+
+        private async Task ShowDevicesAsync()
+        {
+            _viewModel.Displays = _deviceService.Displays;
+            await LoadDisplaysWithThumbnailsAsync();
+            UpdateDisplaySelectorText();
+            UpdateDisplayChangeButtonVisibility();
+
+            _selectedMicrophone = _deviceService.GetDefaultMicrophone() ?? QuickRecordViewModel.NoneMicrophone;
+            MicrophoneSelector.ItemsSource = _deviceService.Microphones.Prepend(QuickRecordViewModel.NoneMicrophone).ToList();
+            MicrophoneSelector.SelectedItem = _selectedMicrophone;
+
+            _selectedCamera = _deviceService.GetDefaultCamera() ?? QuickRecordViewModel.NoneCamera;
+            CameraSelector.ItemsSource = _deviceService.Cameras.Prepend(QuickRecordViewModel.NoneCamera).ToList();
+            CameraSelector.SelectedItem = _selectedCamera;
+        }
+
+        private Task LoadDisplaysWithThumbnailsAsync()
+        {
+            if (_displayListView != null)
+            {
+                var selectedId = (_displayListView.SelectedItem as DisplayListItem)?.DeviceInfo.Id ?? _deviceService.GetDefaultDisplay()?.Id;
+                var items = _viewModel.Displays.Select(d => new DisplayListItem(d)).ToList();
+                _displayListView.ItemsSource = items;
+                _displayListView.SelectedItem = items.FirstOrDefault(i => i.DeviceInfo.Id == selectedId) ?? items.FirstOrDefault();
+            }
+            return Task.CompletedTask;
+        }
+
+        private void UpdateDisplaySelectorText()
+        {
+            DisplaySelectorText.Text = _displayListView?.SelectedItem is DisplayListItem item ? $"{item.Name} ({item.Details})" : "No display";
+        }
+
+        private void UpdateDisplayChangeButtonVisibility()
+        {
+            if (_displayChangeButton != null)
+            {
+                _displayChangeButton.Visibility = _viewModel.Displays.Count >= 2 ? Visibility.Visible : Visibility.Collapsed;
+            }
+            if (_displayListView != null && _viewModel.Displays.Count < 2)
+            {
+                _displayListView.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        private void DeviceService_DevicesChanged(object? sender, DevicesChangedEventArgs e)
+        {
+            if (e.DisplaysChanged)
+            {
+                DispatcherQueue.TryEnqueue(async () => await CheckAndRefreshDisplaysAsync());
+            }
+        }
+
+        private void DisplayChangeButton_Click(object sender, RoutedEventArgs e)
+        {
+            DisplayListView.Visibility = DisplayListView.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        private void DisplayListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            UpdateDisplaySelectorText();
+            if (e.AddedItems.Count > 0 && e.RemovedItems.Count > 0)
+            {
+                DisplayListView.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        private void ModeSelector_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _currentMode = (RecordingModeType)ModeSelector.SelectedIndex;
+            if (_currentMode != RecordingModeType.CameraOnly)
+            {
+                _currentScreenSource = (ScreenSourceType)_currentMode;
+            }
+            WindowPanel.Visibility = _currentMode == RecordingModeType.Window ? Visibility.Visible : Visibility.Collapsed;
+            CustomSizePanel.Visibility = _currentMode == RecordingModeType.CustomSize ? Visibility.Visible : Visibility.Collapsed;
+            UpdateRecordButtonText();
+        }
+
+        private async void ChooseWindowButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (_activeWindowSelector != null)
+            {
+                _activeWindowSelector.Activate();
+                return;
+            }
+            try
+            {
+                await _deviceService.RefreshWindowsAsync();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "[QuickRecordView] Listing windows failed: {Message}", ex.Message);
+            }
+            var list = new ListView { ItemsSource = _deviceService.Windows, DisplayMemberPath = nameof(WindowInfo.Title) };
+            list.SelectionChanged += (_, _) =>
+            {
+                _viewModel.SelectedWindow = list.SelectedItem as WindowInfo;
+                SelectedWindowText.Text = _viewModel.SelectedWindow?.Title ?? "No window chosen";
+            };
+            _activeWindowSelector = new Window { Title = "Choose a window to record", Content = new Grid { Padding = new Thickness(12), Children = { list } } };
+            _activeWindowSelector.Closed += (_, _) => _activeWindowSelector = null;
+            _activeWindowSelector.Activate();
+        }
+
+        private void CustomSizeBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            _viewModel.CustomWidth = CustomWidthBox.Text;
+            _viewModel.CustomHeight = CustomHeightBox.Text;
+        }
+
+        private void MicrophoneSelector_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (MicrophoneSelector.SelectedItem is DeviceInfo microphone)
+            {
+                _selectedMicrophone = microphone;
+            }
+        }
+
+        private void CameraSelector_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // While the view fills the list, the selection it passes through is not the user's choice.
+            if (!_suppressCameraModeChange && CameraSelector.SelectedItem is DeviceInfo camera)
+            {
+                _selectedCamera = camera;
+                Log.Debug("[QuickRecordView] Camera chosen: {Camera}", camera.Name);
+            }
+        }
+
+        private void SystemAudioToggle_Toggled(object sender, RoutedEventArgs e) => _recordSystemAudio = SystemAudioToggle.IsOn;
+
+        private void MinimizeButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (_hostWindow.AppWindow.Presenter is Microsoft.UI.Windowing.OverlappedPresenter presenter)
+            {
+                presenter.Minimize();
+            }
+        }
+
+        private void CloseButton_Click(object sender, RoutedEventArgs e) => _hostWindow.Close();
     }
 }

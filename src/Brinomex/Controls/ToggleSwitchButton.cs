@@ -29,9 +29,16 @@ public partial class ToggleSwitchButton : ToggleButton
         _owner = parent as ToggleSwitch;
         if (_owner is not null)
         {
-            _isOnToken = _owner.RegisterPropertyChangedCallback(ToggleSwitch.IsOnProperty, (_, _) => IsChecked = _owner.IsOn);
-            IsChecked = _owner.IsOn;
+            _isOnToken = _owner.RegisterPropertyChangedCallback(ToggleSwitch.IsOnProperty, (_, _) => Follow());
+            Follow();
         }
+    }
+
+    /// <summary>The template's CheckStates name the unchecked state Unchecked, which ToggleButton never enters itself.</summary>
+    private void Follow()
+    {
+        IsChecked = _owner!.IsOn;
+        VisualStateManager.GoToState(this, _owner.IsOn ? "Checked" : "Unchecked", true);
     }
 
     private void Detach()

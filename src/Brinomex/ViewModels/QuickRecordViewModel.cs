@@ -2,7 +2,6 @@ using Brinomex.Models;
 using Brinomex.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Microsoft.UI.Dispatching;
 using Serilog;
 
 namespace Brinomex.ViewModels;
@@ -20,7 +19,7 @@ public partial class QuickRecordViewModel : ObservableObject
 
     private readonly IRecordingService _recordingService;
     private readonly ISettingsService _settings;
-    private readonly DispatcherQueue? _dispatcher = DispatcherQueue.GetForCurrentThread();
+    private readonly SynchronizationContext? _uiContext = SynchronizationContext.Current;
 
     [ObservableProperty]
     private IReadOnlyList<DeviceInfo> _displays = Array.Empty<DeviceInfo>();
@@ -35,8 +34,21 @@ public partial class QuickRecordViewModel : ObservableObject
     {
         _recordingService = recordingService;
         _settings = settings;
-        _recordingService.StateChanged += (_, e) => OnUi(() => IsRecording = e.NewStatus is RecordingStatus.Recording or RecordingStatus.Paused);
-        _recordingService.Progress += (_, e) => OnUi(() => StatusMessage = $"Recording {e.Duration:mm\\:ss}");
+        _recordingService.StateChanged += (_, e) => OnUi(() =>
+        {
+            IsRecording = e.NewStatus is RecordingStatus.Recording or RecordingStatus.Paused;
+            if (e.NewStatus == RecordingStatus.Completed)
+            {
+                StatusMessage = $"Saved to {_recordingService.CurrentState.OutputPath}";
+            }
+        });
+        _recordingService.Progress += (_, e) => OnUi(() =>
+        {
+            if (IsRecording)
+            {
+                StatusMessage = $"Recording {e.Duration:mm\\:ss}";
+            }
+        });
         _recordingService.Error += (_, e) => OnUi(() => StatusMessage = e.Message);
     }
 
@@ -96,19 +108,21 @@ public partial class QuickRecordViewModel : ObservableObject
     [RelayCommand]
     private async Task StopRecordingAsync()
     {
-        var path = await _recordingService.StopRecordingAsync();
-        StatusMessage = path is null ? "Nothing was recording." : $"Saved to {path}";
+        if (await _recordingService.StopRecordingAsync() is null)
+        {
+            StatusMessage = "Nothing was recording.";
+        }
     }
 
     private void OnUi(Action action)
     {
-        if (_dispatcher is null || _dispatcher.HasThreadAccess)
+        if (_uiContext is null || SynchronizationContext.Current == _uiContext)
         {
             action();
         }
         else
         {
-            _dispatcher.TryEnqueue(() => action());
+            _uiContext.Post(_ => action(), null);
         }
     }
 }

@@ -17,9 +17,16 @@ namespace WinRT.GenericTypeInstantiations
     }
 
     /// <summary>The invoke entry of a marshaled TypedEventHandler&lt;NativeRecorder, TResult&gt;.</summary>
-    internal static class NativeRecorderEventInvoke<TResult>
+    internal static unsafe class NativeRecorderEventInvoke<TResult>
     {
-        internal static int Do_Abi_Invoke(IntPtr thisPtr, IntPtr sender, TResult args)
+        /// <summary>Registers the invoke entry where the stand-in marshaler calls it.</summary>
+        internal static bool Init()
+        {
+            ABI.Windows.Foundation.TypedEventHandler<NativeRecorder, TResult>.InitRcwHelper(&Do_Abi_Invoke);
+            return true;
+        }
+
+        private static int Do_Abi_Invoke(IntPtr thisPtr, IntPtr sender, TResult args)
         {
             var handler = (TypedEventHandler<NativeRecorder, TResult>)GCHandle.FromIntPtr(thisPtr).Target!;
             handler(NativeRecorder.FromAbi(sender), args);
@@ -27,68 +34,38 @@ namespace WinRT.GenericTypeInstantiations
         }
     }
 
-    internal static unsafe class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__String
+    internal static class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__String
     {
         public static bool EnsureInitialized() => Initialized;
 
-        private static bool Init()
-        {
-            ABI.Windows.Foundation.TypedEventHandler<NativeRecorder, string>.InitRcwHelper(&NativeRecorderEventInvoke<string>.Do_Abi_Invoke);
-            return true;
-        }
-
-        private static bool Initialized { get; } = Init();
+        private static bool Initialized { get; } = NativeRecorderEventInvoke<string>.Init();
     }
 
-    internal static unsafe class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__object
+    internal static class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__object
     {
         public static bool EnsureInitialized() => Initialized;
 
-        private static bool Init()
-        {
-            ABI.Windows.Foundation.TypedEventHandler<NativeRecorder, object>.InitRcwHelper(&NativeRecorderEventInvoke<object>.Do_Abi_Invoke);
-            return true;
-        }
-
-        private static bool Initialized { get; } = Init();
+        private static bool Initialized { get; } = NativeRecorderEventInvoke<object>.Init();
     }
 
-    internal static unsafe class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__Windows_Graphics_Imaging_SoftwareBitmap
+    internal static class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__Windows_Graphics_Imaging_SoftwareBitmap
     {
         public static bool EnsureInitialized() => Initialized;
 
-        private static bool Init()
-        {
-            ABI.Windows.Foundation.TypedEventHandler<NativeRecorder, SoftwareBitmap>.InitRcwHelper(&NativeRecorderEventInvoke<SoftwareBitmap>.Do_Abi_Invoke);
-            return true;
-        }
-
-        private static bool Initialized { get; } = Init();
+        private static bool Initialized { get; } = NativeRecorderEventInvoke<SoftwareBitmap>.Init();
     }
 
-    internal static unsafe class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__Brinomex_Native_RecordingProgress
+    internal static class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__Brinomex_Native_RecordingProgress
     {
         public static bool EnsureInitialized() => Initialized;
 
-        private static bool Init()
-        {
-            ABI.Windows.Foundation.TypedEventHandler<NativeRecorder, RecordingProgress>.InitRcwHelper(&NativeRecorderEventInvoke<RecordingProgress>.Do_Abi_Invoke);
-            return true;
-        }
-
-        private static bool Initialized { get; } = Init();
+        private static bool Initialized { get; } = NativeRecorderEventInvoke<RecordingProgress>.Init();
     }
 
-    internal static unsafe class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__Boolean
+    internal static class Windows_Foundation_TypedEventHandler_2_Brinomex_Native_NativeRecorder__Boolean
     {
         public static bool EnsureInitialized() => Initialized;
 
-        private static bool Init()
-        {
-            ABI.Windows.Foundation.TypedEventHandler<NativeRecorder, bool>.InitRcwHelper(&NativeRecorderEventInvoke<bool>.Do_Abi_Invoke);
-            return true;
-        }
-
-        private static bool Initialized { get; } = Init();
+        private static bool Initialized { get; } = NativeRecorderEventInvoke<bool>.Init();
     }
 }

@@ -7,27 +7,13 @@ namespace Brinomex.Tests;
 
 public class DeviceServiceTests : IDisposable
 {
-    private readonly string _dir = Directory.CreateTempSubdirectory("brinomex-devices").FullName;
-    private readonly string _devicesFile;
+    private readonly TestServices _services = new();
 
-    public DeviceServiceTests()
-    {
-        _devicesFile = Path.Combine(_dir, "devices.json");
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "devices.json"), _devicesFile);
-        Environment.SetEnvironmentVariable("BRINOMEX_DEVICES", _devicesFile);
-    }
+    public void Dispose() => _services.Dispose();
 
-    public void Dispose() => Environment.SetEnvironmentVariable("BRINOMEX_DEVICES", null);
+    private DeviceService Create(SettingsService? settings = null) => _services.NewDeviceService(settings ?? _services.Settings);
 
-    private DeviceService Create(SettingsService? settings = null) =>
-        new(settings ?? new SettingsService(Path.Combine(_dir, "settings.json")), Path.Combine(_dir, "cache.json"));
-
-    private void EditDevices(Action<JsonObject> edit)
-    {
-        var json = JsonNode.Parse(File.ReadAllText(_devicesFile))!.AsObject();
-        edit(json);
-        File.WriteAllText(_devicesFile, json.ToJsonString());
-    }
+    private void EditDevices(Action<JsonObject> edit) => _services.EditDevices(edit);
 
     [Fact]
     public async Task Refresh_FillsTheLists_AndRaisesDevicesChangedOnlyOnAChange()
@@ -81,8 +67,9 @@ public class DeviceServiceTests : IDisposable
     [Fact]
     public async Task Defaults_SettingThenDefaultFlagThenFirstThenNull()
     {
-        var settings = new SettingsService(Path.Combine(_dir, "settings.json")) { DefaultCamera = "camera-usb" };
-        var devices = Create(settings);
+        var settings = _services.Settings;
+        settings.DefaultCamera = "camera-usb";
+        var devices = Create();
         Assert.Null(devices.GetDefaultCamera());
         await devices.RefreshDevicesAsync();
 

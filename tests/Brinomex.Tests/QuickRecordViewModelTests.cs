@@ -7,7 +7,7 @@ namespace Brinomex.Tests;
 
 public class QuickRecordViewModelTests : IDisposable
 {
-    private readonly string _dir = Directory.CreateTempSubdirectory("brinomex-viewmodel").FullName;
+    private readonly TestServices _services = new();
     private readonly SettingsService _settings;
     private readonly DeviceService _devices;
     private readonly RecordingService _recording;
@@ -15,13 +15,8 @@ public class QuickRecordViewModelTests : IDisposable
 
     public QuickRecordViewModelTests()
     {
-        var devicesFile = Path.Combine(_dir, "devices.json");
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "devices.json"), devicesFile);
-        Environment.SetEnvironmentVariable("BRINOMEX_DEVICES", devicesFile);
-        _settings = new SettingsService(Path.Combine(_dir, "settings.json")) { OutputDirectory = Path.Combine(_dir, "out") };
-        _devices = new DeviceService(_settings, Path.Combine(_dir, "cache.json"));
+        (_settings, _devices, _recording) = (_services.Settings, _services.Devices, _services.Recording);
         _devices.RefreshDevicesAsync().GetAwaiter().GetResult();
-        _recording = new RecordingService(_settings, _devices);
         _viewModel = new QuickRecordViewModel(_recording, _settings)
         {
             SelectedDisplay = _devices.Displays[1],
@@ -30,7 +25,7 @@ public class QuickRecordViewModelTests : IDisposable
         };
     }
 
-    public void Dispose() => Environment.SetEnvironmentVariable("BRINOMEX_DEVICES", null);
+    public void Dispose() => _services.Dispose();
 
     private async Task<RecordingConfiguration> StartAndStop()
     {

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using Brinomex.Models;
 using Brinomex.Services;
 using Xunit;
@@ -6,24 +7,18 @@ namespace Brinomex.Tests;
 
 public class RecordingServiceTests : IDisposable
 {
-    private readonly string _dir = Directory.CreateTempSubdirectory("brinomex-recording").FullName;
-    private readonly string _devicesFile;
+    private readonly TestServices _services = new();
     private readonly SettingsService _settings;
     private readonly DeviceService _devices;
     private readonly RecordingService _recording;
 
     public RecordingServiceTests()
     {
-        _devicesFile = Path.Combine(_dir, "devices.json");
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "devices.json"), _devicesFile);
-        Environment.SetEnvironmentVariable("BRINOMEX_DEVICES", _devicesFile);
-        _settings = new SettingsService(Path.Combine(_dir, "settings.json")) { OutputDirectory = Path.Combine(_dir, "out") };
-        _devices = new DeviceService(_settings, Path.Combine(_dir, "cache.json"));
+        (_settings, _devices, _recording) = (_services.Settings, _services.Devices, _services.Recording);
         _devices.RefreshDevicesAsync().GetAwaiter().GetResult();
-        _recording = new RecordingService(_settings, _devices);
     }
 
-    public void Dispose() => Environment.SetEnvironmentVariable("BRINOMEX_DEVICES", null);
+    public void Dispose() => _services.Dispose();
 
     private RecordingConfiguration FullScreen() => new()
     {
@@ -62,7 +57,7 @@ public class RecordingServiceTests : IDisposable
         Assert.Equal(RecordingStatus.Completed, _recording.CurrentState.Status);
         Assert.Equal(new[] { RecordingStatus.Initializing, RecordingStatus.Recording, RecordingStatus.Paused, RecordingStatus.Recording, RecordingStatus.Stopping, RecordingStatus.Processing, RecordingStatus.Completed }, states);
         var text = File.ReadAllText(path!);
-        Assert.StartsWith(Path.Combine(_dir, "out", "Recording_"), path);
+        Assert.StartsWith(Path.Combine(_services.Dir, "out", "Recording_"), path);
         Assert.EndsWith(".mp4", path);
         Assert.Contains("mode: FullScreen, target: monitor 65539", text);
         Assert.Contains("size: 2560x1440", text);
@@ -117,7 +112,7 @@ public class RecordingServiceTests : IDisposable
         var closed = Next<EventArgs>(set => _recording.RecordedWindowClosed += (_, e) => set(e));
         var completed = Next<RecordingStateChangedEventArgs>(set => _recording.StateChanged += (_, e) => { if (e.NewStatus == RecordingStatus.Completed) set(e); });
 
-        File.WriteAllText(_devicesFile, File.ReadAllText(_devicesFile).Replace("\"handle\": 131080", "\"handle\": 7").Replace("Project Plan - Browser", "Closed"));
+        _services.EditDevices(json => json["windows"]!.AsArray().RemoveAt(1));
         await closed;
         await completed;
         Assert.False(_recording.IsRecording);

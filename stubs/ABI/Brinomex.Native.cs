@@ -52,7 +52,7 @@ namespace ABI.Brinomex.Native
         private static F.IAsyncOperation<bool> Operation(F.IAsyncOperation<bool> native)
         {
             _ = global::WinRT.GenericTypeInstantiations.Windows_Foundation_IAsyncOperation_1_Boolean.EnsureInitialized();
-            return ABI.Windows.Foundation.IAsyncOperationMethods<bool, byte>.FromAbi(new IObjectReference(native, typeof(F.IAsyncOperation<bool>).GUID));
+            return ABI.Windows.Foundation.IAsyncOperationMethods<bool, byte>.FromAbi(new IObjectReference(native));
         }
 
         public static F.IAsyncOperation<bool> StartAsync(IObjectReference objRef, P.RecordingConfig config) => Operation(Native(objRef).StartAsync(config));

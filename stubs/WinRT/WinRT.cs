@@ -68,15 +68,13 @@ namespace WinRT
         private static readonly ConditionalWeakTable<object, StrongBox<IntPtr>> Pointers = new();
         private readonly int _context = CurrentContext();
 
-        internal IObjectReference(object target, Guid iid)
+        internal IObjectReference(object target)
         {
             Target = target;
-            Iid = iid;
             ThisPtr = Pointers.GetValue(target, t => new StrongBox<IntPtr>(GCHandle.ToIntPtr(GCHandle.Alloc(t, GCHandleType.Weak)))).Value;
         }
 
         internal object Target { get; }
-        public Guid Iid { get; }
         public IntPtr ThisPtr { get; }
 
         /// <summary>A single-threaded apartment is a context of its own; every other thread shares one.</summary>
@@ -88,15 +86,12 @@ namespace WinRT
         /// <summary>The object behind a pointer that a ThisPtr gave out.</summary>
         public static object? FromThisPtr(IntPtr thisPtr) => thisPtr == IntPtr.Zero ? null : GCHandle.FromIntPtr(thisPtr).Target;
 
-        internal static bool Implements(object target, Guid iid) =>
-            target.GetType().GetInterfaces().Any(i => i.GUID == iid);
-
         public IObjectReference As(Guid iid) =>
-            TryAs(iid, out _) >= 0 ? new IObjectReference(Target, iid) : throw new InvalidCastException($"{Target.GetType().Name} does not implement {iid}", E_NOINTERFACE);
+            TryAs(iid, out _) >= 0 ? new IObjectReference(Target) : throw new InvalidCastException($"{Target.GetType().Name} does not implement {iid}", E_NOINTERFACE);
 
         public int TryAs(Guid iid, out IntPtr ppv)
         {
-            ppv = Implements(Target, iid) ? ThisPtr : IntPtr.Zero;
+            ppv = Target.GetType().GetInterfaces().Any(i => i.GUID == iid) ? ThisPtr : IntPtr.Zero;
             return ppv == IntPtr.Zero ? E_NOINTERFACE : 0;
         }
 
@@ -133,11 +128,11 @@ namespace WinRT
         };
 
         public static IObjectReference Get(string typeName) =>
-            Get(typeName, typeof(global::WinRT.Interop.IActivationFactory).GUID);
+            Get(typeName, global::WinRT.Interop.IID.IID_IActivationFactory);
 
         public static IObjectReference Get(string typeName, Guid iid) =>
             Factories.TryGetValue(typeName, out var factory)
-                ? new IObjectReference(factory.Value, typeof(global::WinRT.Interop.IActivationFactory).GUID).As(iid)
+                ? new IObjectReference(factory.Value).As(iid)
                 : throw new COMException($"Class not registered: {typeName}", REGDB_E_CLASSNOTREG);
     }
 
@@ -187,7 +182,7 @@ namespace WinRT
             var factory = typeof(T).GetCustomAttribute<WinRTImplementationTypeRcwFactoryAttribute>()
                 ?? throw new InvalidOperationException($"{typeof(T)} has no wrapper factory.");
             var target = IObjectReference.FromThisPtr(thisPtr) ?? throw new ObjectDisposedException(typeof(T).Name);
-            return (T)factory.CreateInstance(new IObjectReference(target, global::WinRT.Interop.IID.IID_IUnknown));
+            return (T)factory.CreateInstance(new IObjectReference(target));
         }
     }
 }
@@ -202,6 +197,13 @@ namespace WinRT.Interop
 
     public sealed class TypedEventHandlerWinRTTypeDetails
     {
+    }
+
+    // Uno declares this class but leaves its members unimplemented; this one takes its place here.
+    public static class IID
+    {
+        public static readonly Guid IID_IInspectable = new("AF86E2E0-B12D-4C6A-9C5A-D7AA65101E90");
+        public static readonly Guid IID_IActivationFactory = new("00000035-0000-0000-C000-000000000046");
     }
 
     [Guid("00000035-0000-0000-C000-000000000046")]
@@ -223,7 +225,7 @@ namespace ABI.WinRT.Interop
     public static class IActivationFactoryMethods
     {
         public static IObjectReference ActivateInstanceUnsafe(IObjectReference factory, Guid iid) =>
-            new IObjectReference(factory.AsInterface<global::WinRT.Interop.IActivationFactory>().ActivateInstance(), iid).As(iid);
+            new IObjectReference(factory.AsInterface<global::WinRT.Interop.IActivationFactory>().ActivateInstance()).As(iid);
     }
 
     /// <summary>

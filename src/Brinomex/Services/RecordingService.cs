@@ -18,7 +18,7 @@ public class RecordingService : IRecordingService
     private readonly IDeviceService _devices;
     private readonly NativeRecorder _recorder = new();
     private TaskCompletionSource<string>? _stopped;
-    private RecordingConfiguration? _preparedConfiguration;
+    private (RecordingConfiguration Configuration, RecordingConfig Native)? _prepared;
     private CameraOverlayConfig _overlay;
     private bool _microphoneMuted;
     private bool _cameraEnabled = true;
@@ -81,25 +81,25 @@ public class RecordingService : IRecordingService
         {
             return false;
         }
-        _preparedConfiguration = config;
+        _prepared = (config, native);
         return true;
     }
 
     public async Task<bool> StartPreparedRecordingAsync()
     {
-        if (!_recorder.IsPrepared || _preparedConfiguration is null || IsRecording)
+        if (!_recorder.IsPrepared || _prepared is not { } prepared || IsRecording)
         {
             return false;
         }
         SetStatus(RecordingStatus.Initializing);
-        var native = Map(_preparedConfiguration)!;
-        return Began(_preparedConfiguration, native, await _recorder.StartPreparedAsync());
+        _prepared = null;
+        return Began(prepared.Configuration, prepared.Native, await _recorder.StartPreparedAsync());
     }
 
     public void CancelPrepare()
     {
         _recorder.CancelPrepare();
-        _preparedConfiguration = null;
+        _prepared = null;
     }
 
     private bool Began(RecordingConfiguration config, RecordingConfig native, bool started)

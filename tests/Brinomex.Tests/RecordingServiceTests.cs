@@ -138,6 +138,29 @@ public class RecordingServiceTests : IDisposable
     }
 
     [Fact]
+    public async Task LiveChanges_ReachTheRecording()
+    {
+        var focus = new List<bool>();
+        _recording.CursorFocusChanged += (_, active) => focus.Add(active);
+        Assert.True(await _recording.StartRecordingAsync(FullScreen()));
+
+        _recording.ToggleCursorFocus(true);
+        Assert.True(_recording.IsCursorFocusActive);
+        _recording.TriggerZoomPulse();
+        _recording.SetSystemAudioVolume(250);
+        _recording.UpdateCameraOverlayLayout(0.1, 0.2, 0.3, 0.3);
+        await _recording.SetCameraEnabledAsync(false);
+
+        Assert.Equal(new[] { true }, focus);
+        var text = File.ReadAllText((await _recording.StopRecordingAsync())!);
+        Assert.Contains("cursor focus on", text);
+        Assert.Contains("zoom pulse", text);
+        Assert.Contains("system audio volume 100", text);
+        Assert.Contains("camera overlay layout 0.1,0.2 size 0.3x0.3", text);
+        Assert.Contains("camera overlay hidden", text);
+    }
+
+    [Fact]
     public async Task Preview_IsOneCameraFrame_OrNullWithoutACamera()
     {
         Assert.Null(await _recording.GetPreviewAsync(new RecordingConfiguration()));

@@ -260,7 +260,8 @@ namespace ABI.WinRT.Interop
                 var key = (ObjectReference.ThisPtr, Index);
                 if (!States.TryGetValue(key, out var state))
                 {
-                    States[key] = state = CreateEventSourceState();
+                    state = CreateEventSourceState();
+                    States[(state.ThisPtr, state.Index)] = state;
                 }
                 var first = state.TargetDelegate is null;
                 state.TargetDelegate = (TDelegate?)Delegate.Combine(state.TargetDelegate, handler);
@@ -289,7 +290,7 @@ namespace ABI.WinRT.Interop
                 {
                     return;
                 }
-                States.Remove(key);
+                States.Remove((state.ThisPtr, state.Index));
                 Marshal.ThrowExceptionForHR(_removeHandler(ObjectReference.ThisPtr, state.Token));
                 state.Marshaler.Dispose();
             }
@@ -306,8 +307,8 @@ namespace ABI.WinRT.Interop
             Index = index;
         }
 
-        public IntPtr ThisPtr { get; }
-        public int Index { get; }
+        internal IntPtr ThisPtr { get; }
+        internal int Index { get; }
         protected internal TDelegate? TargetDelegate { get; internal set; }
         internal TDelegate EventInvoke => _eventInvoke ??= GetEventInvoke();
         internal ObjectReferenceValue Marshaler;

@@ -68,6 +68,16 @@ public class RecordingServiceTests : IDisposable
     }
 
     [Fact]
+    public async Task BackToBackRecordings_KeepBothFiles()
+    {
+        Assert.True(await _recording.StartRecordingAsync(FullScreen()));
+        var first = await _recording.StopRecordingAsync();
+        Assert.True(await _recording.StartRecordingAsync(new RecordingConfiguration { Mode = RecordingMode.CameraOnly, Camera = _devices.Cameras[1] }));
+        Assert.NotEqual(first, await _recording.StopRecordingAsync());
+        Assert.Contains("mode: FullScreen", File.ReadAllText(first!));
+    }
+
+    [Fact]
     public async Task Cancel_RemovesTheFile()
     {
         Assert.True(await _recording.StartRecordingAsync(FullScreen()));
@@ -87,7 +97,10 @@ public class RecordingServiceTests : IDisposable
         Assert.True(await _recording.StartPreparedRecordingAsync());
         Assert.True(_recording.IsRecording);
         Assert.False(_recording.IsPrepared);
-        Assert.True(File.Exists(await _recording.StopRecordingAsync()));
+        // Preparing the next recording leaves the running one's camera overlay alone.
+        Assert.False(await _recording.PrepareRecordingAsync(new RecordingConfiguration()));
+        Assert.True(_recording.IsCameraOverlayActive);
+        Assert.DoesNotContain("camera overlay off", File.ReadAllText((await _recording.StopRecordingAsync())!));
     }
 
     [Fact]
@@ -130,10 +143,12 @@ public class RecordingServiceTests : IDisposable
         Assert.True(_recording.IsCameraStartedDisabled);
         Assert.False(_recording.IsCameraRecordingEnabled);
 
+        _recording.SetMicrophoneVolume(60);
         await _recording.SetMicrophoneMutedAsync(false);
         Assert.True(_recording.IsMicrophoneStartedMuted);
         var text = File.ReadAllText((await _recording.StopRecordingAsync())!);
         Assert.Contains("microphone: mic-array, volume 0", text);
+        Assert.DoesNotContain("microphone volume 60", text);
         Assert.Contains("microphone volume 100", text);
     }
 

@@ -76,7 +76,8 @@ public class RecordingService : IRecordingService
     {
         config ??= _settings.DefaultRecordingConfig;
         NativeRecorder.PreWarmEncoder();
-        var native = Map(config);
+        // Map sets the recorder's camera overlay, so it must not run during a recording.
+        var native = IsRecording ? null : Map(config);
         if (native is null || !await _recorder.PrepareAsync(native))
         {
             return false;
@@ -182,7 +183,7 @@ public class RecordingService : IRecordingService
             AutoDuckingEnabled = _settings.AutoDuckingEnabled,
             AutoDuckingAmountDb = _settings.AutoDuckingAmountDb,
             FocusZoom = new FocusZoomConfig { CursorFocusEnabled = _settings.EnableCursorFocus, ZoomPulseEnabled = _settings.EnableZoomPulse },
-            OutputPath = Path.Combine(_settings.OutputDirectory, $"Recording_{DateTime.Now:yyyy-MM-dd_HH-mm-ss}.{config.OutputFormat.ToString().ToLowerInvariant()}"),
+            OutputPath = Path.Combine(_settings.OutputDirectory, $"Recording_{DateTime.Now:yyyy-MM-dd_HH-mm-ss-fff}.{config.OutputFormat.ToString().ToLowerInvariant()}"),
         };
 
         _overlay = default;
@@ -377,7 +378,7 @@ public class RecordingService : IRecordingService
 
     public void TriggerZoomPulse() => _recorder.TriggerZoomPulse();
 
-    public void SetMicrophoneVolume(double volume) => _recorder.SetMicrophoneVolume(Volume(volume));
+    public void SetMicrophoneVolume(double volume) => _recorder.SetMicrophoneVolume(_microphoneMuted ? 0 : Volume(volume));
 
     public void SetSystemAudioVolume(double volume) => _recorder.SetSystemAudioVolume(Volume(volume));
 

@@ -79,12 +79,21 @@ public class DeviceService : IDeviceService
 
     public async Task RefreshWindowsAsync()
     {
-        var windows = (await Task.Run(SystemDevices.Read)).Windows;
-        var changed = !_devices.Windows.SequenceEqual(windows);
-        _devices = new SystemDevices.Snapshot { Displays = _devices.Displays, Cameras = _devices.Cameras, Microphones = _devices.Microphones, Windows = windows };
-        if (changed)
+        // Under the refresh gate, so a full refresh cannot replace _devices while this copies its other lists.
+        await _refreshGate.WaitAsync();
+        try
         {
-            DevicesChanged?.Invoke(this, new DevicesChangedEventArgs(false, false, false, true));
+            var windows = (await Task.Run(SystemDevices.Read)).Windows;
+            var changed = !_devices.Windows.SequenceEqual(windows);
+            _devices = new SystemDevices.Snapshot { Displays = _devices.Displays, Cameras = _devices.Cameras, Microphones = _devices.Microphones, Windows = windows };
+            if (changed)
+            {
+                DevicesChanged?.Invoke(this, new DevicesChangedEventArgs(false, false, false, true));
+            }
+        }
+        finally
+        {
+            _refreshGate.Release();
         }
     }
 

@@ -46,7 +46,7 @@ public partial class QuickRecordViewModel : ObservableObject
         {
             if (IsRecording)
             {
-                StatusMessage = $"Recording {e.Duration:mm\\:ss}";
+                StatusMessage = $"Recording {(int)e.Duration.TotalMinutes:00}:{e.Duration:ss}";
             }
         });
         _recordingService.Error += (_, e) => OnUi(() => StatusMessage = e.Message);

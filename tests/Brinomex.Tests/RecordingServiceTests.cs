@@ -148,8 +148,8 @@ public class RecordingServiceTests : IDisposable
         Assert.True(_recording.IsMicrophoneStartedMuted);
         var text = File.ReadAllText((await _recording.StopRecordingAsync())!);
         Assert.Contains("microphone: mic-array, volume 0", text);
-        Assert.DoesNotContain("microphone volume 60", text);
-        Assert.Contains("microphone volume 100", text);
+        // The volume set while muted stays at 0 and is the one the unmute restores.
+        Assert.Equal(new[] { "microphone volume 0", "microphone volume 60" }, text.Split('\n').Where(l => l.Contains(" s: microphone volume")).Select(l => l[(l.IndexOf(": ") + 2)..].Trim()));
     }
 
     [Fact]

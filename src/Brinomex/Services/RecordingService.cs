@@ -21,6 +21,7 @@ public class RecordingService : IRecordingService
     private (RecordingConfiguration Configuration, RecordingConfig Native)? _prepared;
     private CameraOverlayConfig _overlay;
     private bool _microphoneMuted;
+    private double _microphoneVolume;
     private bool _cameraEnabled = true;
     private int _checkingWindow;
 
@@ -117,6 +118,7 @@ public class RecordingService : IRecordingService
         CurrentState.ErrorMessage = null;
         IsMicrophoneRecordingEnabled = native.RecordMicrophone;
         IsMicrophoneStartedMuted = native.RecordMicrophone && _microphoneMuted;
+        _microphoneVolume = Volume(_settings.MicrophoneVolume);
         IsCameraRecordingEnabled = _overlay.Enabled && _cameraEnabled;
         IsCameraStartedDisabled = _overlay.Enabled && !_cameraEnabled;
         SetStatus(RecordingStatus.Recording);
@@ -369,7 +371,7 @@ public class RecordingService : IRecordingService
         _microphoneMuted = muted;
         if (IsRecording && IsMicrophoneRecordingEnabled)
         {
-            _recorder.SetMicrophoneVolume(muted ? 0 : Volume(_settings.MicrophoneVolume));
+            _recorder.SetMicrophoneVolume(muted ? 0 : _microphoneVolume);
         }
         return Task.CompletedTask;
     }
@@ -378,7 +380,12 @@ public class RecordingService : IRecordingService
 
     public void TriggerZoomPulse() => _recorder.TriggerZoomPulse();
 
-    public void SetMicrophoneVolume(double volume) => _recorder.SetMicrophoneVolume(_microphoneMuted ? 0 : Volume(volume));
+    /// <summary>Kept for the unmute; a muted microphone stays at 0.</summary>
+    public void SetMicrophoneVolume(double volume)
+    {
+        _microphoneVolume = Volume(volume);
+        _recorder.SetMicrophoneVolume(_microphoneMuted ? 0 : _microphoneVolume);
+    }
 
     public void SetSystemAudioVolume(double volume) => _recorder.SetSystemAudioVolume(Volume(volume));
 

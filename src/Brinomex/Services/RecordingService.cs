@@ -77,8 +77,8 @@ public class RecordingService : IRecordingService
     {
         config ??= _settings.DefaultRecordingConfig;
         NativeRecorder.PreWarmEncoder();
-        // Map sets the recorder's camera overlay, so it must not run during a recording.
-        var native = IsRecording ? null : Map(config);
+        // Map sets the recorder's camera overlay, so it must not run during a recording or its start.
+        var native = IsRecording || CurrentState.Status == RecordingStatus.Initializing ? null : Map(config);
         if (native is null || !await _recorder.PrepareAsync(native))
         {
             return false;

@@ -3,7 +3,6 @@
 #pragma warning disable 8019 // Unnecessary using directive
 #pragma warning disable 8305 // Type is for evaluation purposes only and is subject to change or removal in future updates.
 #pragma warning disable 8981 // The type name only contains lower-cased ascii characters. Such names may become reserved for the language.
-#pragma warning disable CS0169
 #nullable enable
 
 using System;

@@ -119,7 +119,7 @@ public interface ISettingsService
     string BackgroundEffectQuality { get; set; }  // "Performance" or "Quality"
     string PreviousBackgroundEffectType { get; set; }  // Restored by the Blur icon (none/blur/single color)
 
-    // V3: Normalized camera position and behavior
+    // Normalized camera position and behavior
     double CameraNormalizedX { get; set; }          // Normalized [0..1]
     /// <summary>
     /// Each value is a fraction from 0 to 1, not pixels, so it does not depend on display
